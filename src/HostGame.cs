@@ -39,6 +39,13 @@ public class HostGame : MonoBehaviour
 			roomSize = uint.Parse (_name);
 	}
 
+	public void CreateRoom ()
+	{
+		if (roomName != "" && roomName != null) {
+			networkManager.matchMaker.CreateMatch (roomName, roomSize, true, "", "", "", 0, 0, networkManager.OnMatchCreate);
+		}
+	}
+
 	public void Pause(){
 		B.interactable = false;
 		// Re-enables the button after 5 seconds. Invoke finds "Int" by name, so renaming it would

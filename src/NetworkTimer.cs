@@ -27,11 +27,11 @@ public class NetworkTimer : NetworkBehaviour {
 	void TimerCount(){
 		// The count goes past zero. The scoreboard opens at -1 and the host stops at -5.
 		Time--;
-		CallRpcSetTime (Time);
+		RpcSetTime (Time);
 		if (Time < 10)
-			CallRpcSetIndicator ();
+			RpcSetIndicator ();
 		if (Time < 0) {
-			CallRpcShowLeaderboard ();
+			RpcShowLeaderboard ();
 		}
 		if (Time <= -5) {
 			LeaderBoard.Disconnect ();

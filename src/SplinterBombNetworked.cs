@@ -33,7 +33,7 @@ public class SplinterBombNetworked : NetworkBehaviour {
 		// This only looks under the first child, so the splinter weapons must sit there.
 		EnvironmentalWeaponNetwork[] EW = transform.GetChild(0).GetComponentsInChildren<EnvironmentalWeaponNetwork> ();
 		for (int i = 0; i < EW.Length; i++) {
-			EW [i].NetworkOwner = Ownerr;
+			EW [i].Owner = Ownerr;
 			Debug.Log (EW);
 		}
 	}
