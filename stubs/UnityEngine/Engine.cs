@@ -52,7 +52,7 @@ namespace Headless
         public static void Reset()
         {
             foreach (var g in All) Kill(g);
-            All.Clear(); Coroutines.Clear(); Invokes.Clear(); Destroys.Clear(); Seen.Clear(); KeysUp.Clear();
+            All.Clear(); Coroutines.Clear(); Invokes.Clear(); Destroys.Clear(); Errors.Clear(); Seen.Clear(); KeysUp.Clear();
             Time.time = 0; Time.timeScale = 1; fixedTime = 0; pendingScene = -1; Async = null; SceneIndex = -1;
             OnReset?.Invoke();
         }
@@ -154,13 +154,20 @@ namespace Headless
             foreach (var child in go.transform.children.ToList()) Wake(child.gameObject);
         }
 
+        /// <summary>Exceptions that scripts threw, as Unity logs them and goes on.</summary>
+        public static readonly List<Exception> Errors = new List<Exception>();
+
         /// <summary>Calls a message on the most-derived class that declares it, private ones included.</summary>
         public static void Send(MonoBehaviour b, string message, params object[] args)
         {
             var m = Find(b.GetType(), message);
             if (m == null || b.destroyed) return;
             try { m.Invoke(b, m.GetParameters().Length == 0 ? null : args); }
-            catch (TargetInvocationException e) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
+            catch (TargetInvocationException e)
+            {
+                Errors.Add(e.InnerException);
+                Out.WriteLine(e.InnerException.GetType().Name + ": " + e.InnerException.Message + " (" + b.GetType().Name + "." + message + ")");
+            }
         }
 
         /// <summary>Sends a message to every script on the object.</summary>
