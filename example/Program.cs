@@ -39,7 +39,7 @@ public static class Program
             case "release": CrossPlatformInputManager.SetAxisZero(w[1]); CrossPlatformInputManager.SetButtonUp(w[1]); break;
             case "key": Engine.KeyUp((KeyCode)Enum.Parse(typeof(KeyCode), w[1])); Engine.RunFrames(1); break;
             case "remote": Remote(w[1], w.Length > 2 ? int.Parse(w[2]) : 0); break;
-            case "lan": Scenes.LanHost(w.Length > 1 ? string.Join(" ", w.Skip(1)) : "Room"); break;
+            case "lan": Scenes.LanHost(string.Join(" ", w.Skip(1))); Engine.RunFrames(1); break;
             case "screen": Screen(); break;
             default: Console.WriteLine("! commands: wait S, click OBJECT METHOD [ARG], hold INPUT [V], release INPUT, key Escape, remote NAME FIGHTER, lan NAME, screen"); break;
         }
