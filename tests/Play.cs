@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using Headless;
 using UnityEngine;
 using UnityEngine.UI;
@@ -21,6 +22,7 @@ public abstract class Play : IDisposable
         PlayerPrefs.DeleteAll();
         Engine.Out = Log;
         AutoFade.created = false;
+        typeof(AutoFade).GetField("FadeIn", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
         Master.Data.master = null;
         Master.Data.PlayerList = new CharacterMovementNetwork[30];
         Master.Data.PlayerListSize = 0;
@@ -37,8 +39,7 @@ public abstract class Play : IDisposable
     protected void Boot(string scene)
     {
         Engine.LoadScene(0);
-        Engine.RunFrames(1);
-        Engine.LoadScene(1);
+        while (Engine.SceneName != "Splash") Engine.RunFrames(1);
         Engine.RunFrames(1);
         Engine.LoadScene(scene);
         Engine.RunFrames(2);

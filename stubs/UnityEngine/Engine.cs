@@ -211,6 +211,7 @@ namespace Headless
                 }
                 else d.Target.destroyed = true;
             }
+            All.RemoveAll(g => g.destroyed);
         }
 
         static void Kill(GameObject g)
