@@ -287,6 +287,8 @@ public class CharacterMovementNetwork : NetworkBehaviour {
         if (FB != null) {NewSpell.GetComponent<FireBombNetwork>().Owner = id;}
         var SB = NewSpell.GetComponent<SplinterBombNetworked>();
         if (SB != null) {NewSpell.GetComponent<SplinterBombNetworked>().Owner = id;}
+        var FL = NewSpell.GetComponent<FlashBombNetwork>();
+        if (FL != null) {FL.Owner = id;}
 
 
 
