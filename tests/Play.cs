@@ -17,7 +17,7 @@ public abstract class Play : IDisposable
     protected Play()
     {
         if (Engine.SceneCount == 0) Scenes.Register();
-        PlayerPrefs.FilePath = Path.Combine(Path.GetTempPath(), "game-tests-prefs.json");
+        PlayerPrefs.FilePath = Path.Combine(Path.GetTempPath(), $"game-tests-prefs-{Environment.ProcessId}.json");
         Engine.Reset();
         PlayerPrefs.DeleteAll();
         Engine.Out = Log;
@@ -36,13 +36,13 @@ public abstract class Play : IDisposable
     public void Dispose() => Engine.Reset();
 
     /// <summary>Master and the overlay as start-up leaves them, then the scene, without the waits.</summary>
-    protected void Boot(string scene)
+    protected void Boot(string scene, int frames = 2)
     {
         Engine.LoadScene(0);
         while (Engine.SceneName != "Splash") Engine.RunFrames(1);
         Engine.RunFrames(1);
         Engine.LoadScene(scene);
-        Engine.RunFrames(2);
+        Engine.RunFrames(frames);
     }
 
     protected static Master M => Master.Data.master;
