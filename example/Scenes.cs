@@ -102,6 +102,7 @@ public static class Scenes
     static GameObject SpBomb(string kind, int affected)
     {
         var g = Engine.Prefab(Prop(kind, 0, 0, 0.2f));
+        g.GetComponent<Rigidbody2D>().mass = affected == 1 << Player ? 10 : 2;
         if (kind == "Bomb") { var b = g.AddComponent<FireBomb>(); b.AffectedLayer = affected; b.BlastAnim = Effect("Blast"); }
         if (kind == "Flash") { var b = g.AddComponent<FlashBomb>(); b.AffectedLayer = affected; b.StunAnim = Effect("Stun"); b.ExplodeRadius = 4; b.FlashTime = 5; }
         if (kind == "Poison") { var b = g.AddComponent<PoisonBomb>(); b.AffectedLayer = affected; b.PoisonAnim = Effect("Mist"); b.Damage = 10; b.ExplodeRadius = 3; b.PoisonTime = 12; }
@@ -344,8 +345,8 @@ public static class Scenes
             return d;
         }).ToArray();
 
-        var spawner = Obj("RockSpawner", 0, -4, 1);
-        Box<BoxCollider2D>(spawner, 2, 2, true);
+        var spawner = Obj("RockSpawner", 0, -4, 1.5f);
+        Box<BoxCollider2D>(spawner, 2, 1, true);
         var t = spawner.AddComponent<TriggerEnterSpawner>();
         t.Obj = new[] { Engine.Prefab(Prop("Rock", 0, 0, 0.3f)) };
         t.FirstInstance = 0.5f;
@@ -405,8 +406,8 @@ public static class Scenes
             d.AfterDestruct = Color.gray; d.DestructibleAnimation = Effect("Debris");
             return d;
         }).ToArray();
-        var drop = Obj("WeaponSpawner", 0, -10, 1);
-        Box<BoxCollider2D>(drop, 2, 2, true);
+        var drop = Obj("WeaponSpawner", 0, -10, 1.5f);
+        Box<BoxCollider2D>(drop, 2, 1, true);
         var t = drop.AddComponent<TriggerEnterSpawnerNetwork>();
         t.Obj = new[] { Engine.Prefab(Weapon("Rock", 0.3f, false)) };
         t.FirstInstance = 0.5f;
