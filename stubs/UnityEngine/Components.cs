@@ -56,12 +56,11 @@ namespace UnityEngine
 
         public void SetTrigger(string name) => SetTrigger(StringToHash(name));
         public void SetTrigger(int id) => values[id] = 1;
-        public void ResetTrigger(string name) => values[StringToHash(name)] = 0;
         public void SetBool(string name, bool value) => SetBool(StringToHash(name), value);
         public void SetBool(int id, bool value) => values[id] = value ? 1 : 0;
         public void SetFloat(string name, float value) => SetFloat(StringToHash(name), value);
         public void SetFloat(int id, float value) => values[id] = value;
-        /// <summary>For a trigger: whether it has been set and not reset.</summary>
+        /// <summary>For a trigger: whether it has been set.</summary>
         public bool GetBool(string name) => GetFloat(name) != 0;
         public float GetFloat(string name) => values.TryGetValue(StringToHash(name), out var v) ? v : 0;
     }

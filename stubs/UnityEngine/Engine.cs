@@ -342,7 +342,6 @@ namespace UnityEngine
 
         public static int GetInt(string key, int defaultValue = 0) => Keys.TryGetValue(key, out var v) ? int.Parse(v) : defaultValue;
         public static string GetString(string key, string defaultValue = "") => Keys.TryGetValue(key, out var v) ? v : defaultValue;
-        public static bool HasKey(string key) => Keys.ContainsKey(key);
         public static void SetInt(string key, int value) { Keys[key] = value.ToString(); Save(); }
         public static void SetString(string key, string value) { Keys[key] = value; Save(); }
         public static void DeleteAll() { Keys.Clear(); Save(); }
