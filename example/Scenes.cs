@@ -59,9 +59,9 @@ public static class Scenes
         return c;
     }
 
-    static GameObject Prop(string name, float x, float y, float size, int layer = 0, float gravity = 1)
+    static GameObject Prop(string name, float x, float y, float size, float gravity = 1)
     {
-        var g = Obj(name, layer, x, y);
+        var g = Obj(name, null, x, y);
         g.AddComponent<SpriteRenderer>();
         g.AddComponent<Rigidbody2D>().gravityScale = gravity;
         Box<CircleCollider2D>(g, size, 0);
@@ -77,24 +77,42 @@ public static class Scenes
         return g;
     }
 
-    static GameObject Ground_(float y = -0.5f)
-    {
-        var g = Obj("Ground", Ground, 0, y);
-        Box<BoxCollider2D>(g, 60, 1);
-        return g;
-    }
+    static void Floor() => Box<BoxCollider2D>(Obj("Ground", Ground, 0, -0.5f), 60, 1);
 
-    static Camera MainCamera()
+    static void MainCamera()
     {
-        var g = Obj("Main Camera", null, 0, 2);
+        var g = Obj("Main Camera");
         g.transform.position = new Vector3(0, 2, -10);
         g.tag = "MainCamera";
-        var c = g.AddComponent<Camera>();
+        g.AddComponent<Camera>();
         var f = g.AddComponent<FollowCamera>();
         f.BottomLeft = Obj("BottomLeft", null, -30, -3).transform;
         f.TopRight = Obj("TopRight", null, 30, 15).transform;
         f.Smoothness = 2;
-        return c;
+    }
+
+    /// <summary>A fighter's body: sprite, animator, body, capsule and sound.</summary>
+    static GameObject Body(string name, int layer, float x, float y)
+    {
+        var g = Obj(name, layer, x, y);
+        g.AddComponent<SpriteRenderer>();
+        g.AddComponent<Animator>();
+        g.AddComponent<Rigidbody2D>();
+        Box<CapsuleCollider2D>(g, 0.8f, 1.6f);
+        g.AddComponent<AudioSource>();
+        return g;
+    }
+
+    /// <summary>A bomb's inactive Splinter child holding 20 shards.</summary>
+    static Splinter Splinters(GameObject bomb, Func<GameObject> shard)
+    {
+        var s = Obj("Splinter", bomb.transform);
+        s.AddComponent<AudioSource>();
+        for (int i = 0; i < 20; i++) shard().transform.SetParent(s.transform, false);
+        var splinter = s.AddComponent<Splinter>();
+        splinter.Force = 5;
+        s.SetActive(false);
+        return splinter;
     }
 
     // ---------------------------------------------------------------- single-player prefabs
@@ -106,16 +124,7 @@ public static class Scenes
         if (kind == "Bomb") { var b = g.AddComponent<FireBomb>(); b.AffectedLayer = affected; b.BlastAnim = Effect("Blast"); }
         if (kind == "Flash") { var b = g.AddComponent<FlashBomb>(); b.AffectedLayer = affected; b.StunAnim = Effect("Stun"); b.ExplodeRadius = 4; b.FlashTime = 5; }
         if (kind == "Poison") { var b = g.AddComponent<PoisonBomb>(); b.AffectedLayer = affected; b.PoisonAnim = Effect("Mist"); b.Damage = 10; b.ExplodeRadius = 3; b.PoisonTime = 12; }
-        if (kind == "Splinter")
-        {
-            var b = g.AddComponent<SpinterBomb>();
-            var s = Obj("Splinter", g.transform);
-            s.AddComponent<AudioSource>();
-            for (int i = 0; i < 20; i++) Prop("Shard", 0, 0, 0.05f).transform.SetParent(s.transform, false);
-            b.S = s.AddComponent<Splinter>();
-            b.S.Force = 5;
-            s.SetActive(false);
-        }
+        if (kind == "Splinter") g.AddComponent<SpinterBomb>().S = Splinters(g, () => Prop("Shard", 0, 0, 0.05f));
         return g;
     }
 
@@ -131,17 +140,11 @@ public static class Scenes
     static T Character<T>(string name, int fighter, int layer, float x, float y) where T : CharacterMovement
     {
         var f = Fighters[fighter];
-        var g = Obj(name, layer, x, y);
-        g.AddComponent<SpriteRenderer>();
-        g.AddComponent<Animator>();
-        g.AddComponent<Rigidbody2D>();
-        Box<CapsuleCollider2D>(g, 0.8f, 1.6f);
-        g.AddComponent<AudioSource>();
-        var m = g.AddComponent<T>();
+        var m = Body(name, layer, x, y).AddComponent<T>();
         int targets = layer == Player ? (1 << Enemy | 1 << Breakable | 1) : 1 << Player;
         m.Health = f.Health; m.MilliWeapon = f.Melee; m.FP = f.Damage; m.AttackWait = f.Wait;
         m.JumpForce = 6; m.JumpRadius = 0.2f; m.JumpLayer = 1 << Ground;
-        m.WavePos = Obj("WavePos", g.transform, 0.6f, 0.2f).transform;
+        m.WavePos = Obj("WavePos", m.transform, 0.6f, 0.2f).transform;
         m.AttackObject = Shot(f.Damage, targets, 1.5f);
         m.Bomb = SpBomb(f.Bomb, targets);
         m.BloodStrains = Effect("Blood");
@@ -160,16 +163,7 @@ public static class Scenes
         if (kind == "Bomb") { var b = g.AddComponent<FireBombNetwork>(); b.AffectedLayer = affected; b.BlastAnim = Effect("Blast"); }
         if (kind == "Flash") { var b = g.AddComponent<FlashBombNetwork>(); b.AffectedLayer = affected; b.StunAnim = Effect("Stun"); b.ExplodeRadius = 4; b.FlashTime = 5; }
         if (kind == "Poison") { var b = g.AddComponent<PoisonBombNetwork>(); b.AffectedLayer = affected; b.PoisonAnim = Effect("Mist"); b.Damage = 10; b.ExplodeRadius = 3; b.PoisonTime = 12; }
-        if (kind == "Splinter")
-        {
-            var b = g.AddComponent<SplinterBombNetworked>();
-            var s = Obj("Splinter", g.transform);
-            s.AddComponent<AudioSource>();
-            for (int i = 0; i < 20; i++) Weapon("Shard", 0.05f, true).transform.SetParent(s.transform, false);
-            b.S = s.AddComponent<Splinter>();
-            b.S.Force = 5;
-            s.SetActive(false);
-        }
+        if (kind == "Splinter") g.AddComponent<SplinterBombNetworked>().S = Splinters(g, () => Weapon("Shard", 0.05f, true));
         return g;
     }
 
@@ -186,13 +180,8 @@ public static class Scenes
     static GameObject NetFighter(int fighter)
     {
         var f = Fighters[fighter];
-        var g = Engine.Prefab(Obj(f.Name, Player, 0, 0));
+        var g = Engine.Prefab(Body(f.Name, Player, 0, 0));
         g.tag = "Player";
-        g.AddComponent<SpriteRenderer>();
-        g.AddComponent<Animator>();
-        g.AddComponent<Rigidbody2D>();
-        Box<CapsuleCollider2D>(g, 0.8f, 1.6f);
-        g.AddComponent<AudioSource>();
         g.AddComponent<NetworkTransform>();
         var canvas = Obj("Canvas", g.transform, 0, 1.2f);
         var m = g.AddComponent<CharacterMovementNetwork>();
@@ -320,7 +309,7 @@ public static class Scenes
 
     static void Level1()
     {
-        Ground_();
+        Floor();
         Character<CharacterMovement>("Player", 0, Player, 0, 0.8f).tag = "Player";
         var bomber = Character<AIBomb>("AIBomb", 0, Enemy, 10, 0.8f);
         bomber.Health = 50; bomber.JumpLayer = 1 << Player; bomber.DetectionBreadthDown = 0.5f; bomber.patrolRoute = "LR";
@@ -351,7 +340,7 @@ public static class Scenes
         t.Obj = new[] { Engine.Prefab(Prop("Rock", 0, 0, 0.3f)) };
         t.FirstInstance = 0.5f;
 
-        var bird = Prop("Bird", 1.5f, 1, 0.5f, 0, 0);
+        var bird = Prop("Bird", 1.5f, 1, 0.5f, 0);
         bird.GetComponent<Collider2D>().isTrigger = true;
         bird.AddComponent<BirdAnim>();
         var lamp = Prop("Lamp", -2, 3, 0.3f);
@@ -385,7 +374,7 @@ public static class Scenes
 
     static void Arena()
     {
-        Ground_();
+        Floor();
         var spawner = Obj("Spawner", null, 0, 1);
         Obj("SpawnLeft", spawner.transform, -5, 0); Obj("SpawnRight", spawner.transform, 5, 0);
         spawner.AddComponent<SpawnerNetwork>();

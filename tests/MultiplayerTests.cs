@@ -11,6 +11,7 @@ public class MultiplayerTests : Play
     static CharacterMovementNetwork F(string id) => Engine.Live(true).Select(g => g.GetComponent<CharacterMovementNetwork>()).Last(f => f != null && f.id == id);
     static void Run(params string[] w) => Program.Run(w);
     static void Put(Component c, float x, float y = 0.8f) => c.transform.position = new Vector3(x, y, 0);
+    static void Throw() { Run("hold", "Bomb1"); Wait(0.1f); Run("release", "Bomb1"); }
     static bool AtSpawn(Component c) => new[] { -5f, 0f, 5f }.Contains(c.transform.position.x);
     static GameObject[] All(string name) => Engine.Live().Where(g => g.name == name).ToArray();
 
@@ -100,7 +101,7 @@ public class MultiplayerTests : Play
         Host(0, "Bob");
         var ann = F("0Ann"); var bob = F("1Bob");
         Put(ann, 0); Put(bob, 20.6f); Wait(0.5f);
-        Run("hold", "Bomb1"); Wait(0.1f); Run("release", "Bomb1");
+        Throw();
         Assert.Equal("0Ann", All("Bomb").Single().GetComponent<FireBombNetwork>().Owner);
         Wait(2.5f);
         Assert.Equal(20, bob.Health);
@@ -160,7 +161,7 @@ public class MultiplayerTests : Play
         Host(3, "Bob");
         var ann = F("0Ann"); var bob = F("1Bob");
         Put(ann, 0); Put(bob, 15); Wait(0.5f);
-        Run("hold", "Bomb1"); Wait(0.1f); Run("release", "Bomb1");
+        Throw();
         Wait(1.2f);
         Assert.Equal(20, All("Shard").Count(g => g.GetComponent<EnvironmentalWeaponNetwork>().Owner == "0Ann"));
         Wait(0.5f);
@@ -175,7 +176,7 @@ public class MultiplayerTests : Play
         var ann = F("0Ann"); var bob = F("1Bob");
         Put(ann, 0); Put(bob, 20.6f); Wait(0.5f);
         bob.TakeDamage(119.5f, Vector2.zero, "1Bob");
-        Run("hold", "Bomb1"); Wait(0.1f); Run("release", "Bomb1");
+        Throw();
         Wait(2.5f);
         Assert.Contains("0Ann Killed 1Bob", Messages);
         Assert.Equal(1, ann.Kills);
@@ -191,7 +192,7 @@ public class MultiplayerTests : Play
         var ann = F("0Ann"); var bob = F("1Bob");
         Put(ann, 0); Put(bob, 20.6f); Wait(0.5f);
         bob.TakeDamage(100, Vector2.zero, "1Bob");
-        Run("hold", "Bomb1"); Wait(0.1f); Run("release", "Bomb1");
+        Throw();
         Wait(2.5f);
         Assert.Equal(10, bob.Health);
         Wait(2);

@@ -57,7 +57,7 @@ namespace Headless
             OnReset?.Invoke();
         }
 
-        public static void LoadScene(string name) => LoadScene(Scenes.FindIndex(s => s.Name == name));
+        public static void LoadScene(string name) => LoadScene(IndexOf(name));
 
         /// <summary>Replaces every object but those kept by DontDestroyOnLoad, then builds and wakes the scene.</summary>
         public static void LoadScene(int index)
@@ -99,7 +99,7 @@ namespace Headless
             foreach (var p in Invokes.Where(p => p.Due <= Time.time + 1e-5f).ToList())
             {
                 if (p.Rate < 0) Invokes.Remove(p); else p.Due += p.Rate;
-                if (!p.Target.destroyed) Call(p.Target, p.Method);
+                Send(p.Target, p.Method);
             }
             AfterUpdate?.Invoke();
             foreach (var c in Coroutines.ToList())
@@ -123,15 +123,13 @@ namespace Headless
 
         static void StartPending()
         {
-            foreach (var b in Behaviours(false).Where(b => !b.started))
+            foreach (var b in Behaviours(false).Where(b => b.awoken && !b.started))
             {
-                if (!b.awoken || b.destroyed) continue;
                 b.started = true;
                 b.BeforeStart();
                 Send(b, "Start");
                 var go = b.gameObject;
-                if (go.GetComponent<Renderer>() != null && Seen.Add(go))
-                    foreach (var m in go.GetComponents<MonoBehaviour>()) Send(m, "OnBecameVisible");
+                if (go.GetComponent<Renderer>() != null && Seen.Add(go)) SendAll(go, "OnBecameVisible");
             }
         }
 
@@ -175,8 +173,6 @@ namespace Headless
         {
             foreach (var b in go.GetComponents<MonoBehaviour>()) Send(b, message, args);
         }
-
-        static void Call(MonoBehaviour b, string method) => Send(b, method);
 
         static MethodInfo Find(Type t, string name)
         {
