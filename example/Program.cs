@@ -83,7 +83,9 @@ public static class Program
             foreach (var c in g.GetComponents<Behaviour>())
             {
                 if (!c.enabled) continue;
-                if (c is Text t && t.text != "") Console.WriteLine("  " + g.name + ": \"" + t.text.Replace("\n", "\\n") + "\"");
+                if (c is Text t && t.text != "") Console.WriteLine("  " + g.name + ": \"" + t.text.Replace("\n", "\\n") + "\"" + (t.color == Color.white ? "" : " " + t.color));
+                else if (c is Image i) Console.WriteLine("  " + g.name + ": image " + i.color + (i.fillAmount < 1 ? " fill " + i.fillAmount.ToString("0.##", CultureInfo.InvariantCulture) : ""));
+                else if (c is Animateable) Console.WriteLine("  " + g.name + ": panel " + (g.GetComponent<Animator>().LastTrigger == "Enter" ? "shown" : "hidden"));
                 else if (c is Slider s) Console.WriteLine("  " + g.name + ": slider " + s.value.ToString("0.##", CultureInfo.InvariantCulture) + "/" + s.maxValue);
                 else if (c is Button b) Console.WriteLine("  " + g.name + ": button" + (b.interactable ? "" : " (disabled)"));
                 else if (c is InputField f) Console.WriteLine("  " + g.name + ": field \"" + f.text + "\"");

@@ -189,7 +189,7 @@ public static class Scenes
         m.NameText = Label<Text>("Name", canvas.transform);
         m.Health = f.Health; m.MilliWeapon = f.Melee; m.FP = f.Damage; m.AttackWait = f.Wait;
         m.JumpForce = 6; m.JumpRadius = 0.2f; m.JumpLayer = 1 << Ground;
-        m.WavePos = Obj("WavePos", g.transform, 0.6f, 0.2f).transform;
+        m.WavePos = Obj("WavePos", g.transform, 0.6f, -0.4f).transform;
         var wave = Engine.Prefab(Obj("Wave"));
         wave.AddComponent<SpriteRenderer>();
         Box<BoxCollider2D>(wave, 0.6f, 0.6f, true);
@@ -302,7 +302,7 @@ public static class Scenes
 
         var ripples = Obj("Ripples", canvas);
         var ripple = ripples.AddComponent<UIRipple>();
-        ripple.Speed = 2; ripple.MaxSize = 3;
+        ripple.Speed = 2; ripple.MaxSize = 3; ripple.StartColor = ripple.EndColor = Color.red;
         var timer = ripples.AddComponent<RippleTimer>();
         timer.Rate = 1; timer.Colors.AddRange(new[] { Color.red, Color.green, Color.blue });
     }
@@ -310,8 +310,8 @@ public static class Scenes
     static void Level1()
     {
         Floor();
-        Character<CharacterMovement>("Player", 0, Player, 0, 0.8f).tag = "Player";
-        var bomber = Character<AIBomb>("AIBomb", 0, Enemy, 10, 0.8f);
+        UnityEngine.Object.Instantiate(Master.Data.master.GetPlayer(), new Vector3(0, 0.8f, 0), Quaternion.identity).name = "Player";
+        var bomber = Character<AIBomb>("AIBomb", 1, Enemy, 10, 0.8f);
         bomber.Health = 50; bomber.JumpLayer = 1 << Player; bomber.DetectionBreadthDown = 0.5f; bomber.patrolRoute = "LR";
         bomber.ActiveIndicator = Obj("BombIndicator", bomber.transform, 0, 1.2f);
         var shooter = Character<AIShoot>("AIShoot", 1, Enemy, -8, 0.8f);

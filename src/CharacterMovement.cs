@@ -179,7 +179,7 @@ public class CharacterMovement : MonoBehaviour {
     {
         if (AttackWaitCalc < 0f)
         {
-            if(!MilliWeapon)
+            if(!MilliWeapon && gameObject.tag == "Player")
                 FollowCamera.pos = ((FacingRight ? Vector2.right : Vector2.left) * -0.01f * FP);
             var G = Instantiate(AttackObject, WavePos.position, FacingRight ? Quaternion.identity : Quaternion.Euler(0, 180, 0));
             if(MilliWeapon)

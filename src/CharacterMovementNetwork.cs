@@ -103,7 +103,7 @@ public class CharacterMovementNetwork : NetworkBehaviour {
 
     void Killed(int k)
     {      
-        if (k > Kills) {Master.Data.master.IncrementKill();}
+        if (k > Kills && isLocalPlayer) {Master.Data.master.IncrementKill();}
         Kills = k;
     }
 

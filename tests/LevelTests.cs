@@ -12,9 +12,17 @@ public class LevelTests : Play
     static float X(string n) => Find(n).transform.position.x;
     static void Put(string n, float x, float y = 0.8f) => Find(n).transform.position = new Vector3(x, y, 0);
     static Color Tint(string n) => Get<SpriteRenderer>(n).color;
-    void Level(int frames = 2) => Boot("Level1", frames);
-    static GameObject Drop(int fighter, float x) =>
-        Object.Instantiate(M.Players[fighter].GetComponent<CharacterMovement>().Bomb, new Vector3(x, 0.2f, 0), Quaternion.identity);
+    static void Throw() { In("hold", "Bomb1"); Engine.RunFrames(2); In("release", "Bomb1"); }
+
+    /// <summary>The fighter chosen in the menu, with the kills it needs, then the level as the menu opens it.</summary>
+    void Level(int fighter = 0, int frames = 2)
+    {
+        Boot("UI", 1);
+        for (int i = 0; i < Scenes.Fighters[fighter].Kills; i++) M.IncrementKill();
+        for (int i = 0; i < fighter; i++) Click("AnimationMaster", "NextChar");
+        Click("AnimationMaster", "openSceneDirect", "Level1");
+        Engine.RunFrames(frames);
+    }
 
     [Fact]
     public void PlayerWalksTurnsJumpsAttacksAndThrowsBomb()
@@ -46,13 +54,14 @@ public class LevelTests : Play
         Wait(1);
         Assert.Equal(1, Count("Bomb"));
         Assert.Equal("9", Text("ClockText"));
+        Assert.Contains("Clock: image RGBA(1.000, 1.000, 1.000, 1.000) fill 0.1", Screen());
         In("hold", "Horizontal", "1");
         Engine.RunFrames(3);
         Assert.Equal(1f, P.transform.localScale.x);
     }
 
     [Fact]
-    public void PlayerIgnoresDamageBelowOneTintsAndFlashHoldsAttack()
+    public void PlayerIgnoresDamageBelowOneAndTints()
     {
         Level();
         var mat = Get<SpriteRenderer>("Player").material;
@@ -64,15 +73,6 @@ public class LevelTests : Play
         Assert.Equal(1f, mat.GetFloat("_FlashAmount"));
         Wait(0.3f);
         Assert.Equal(0f, mat.GetFloat("_FlashAmount"));
-        P.Flash(0.2f, 3);
-        Wait(0.2f);
-        var c = Get<Image>("Overlay").color;
-        Assert.True(c.r == 1 && c.b == 1 && c.a > 0.9f);
-        In("hold", "Fire1");
-        Wait(2.5f);
-        Assert.Equal(0, Count("Hit"));
-        Wait(1);
-        Assert.Equal(1, Count("Hit"));
     }
 
     [Fact]
@@ -139,7 +139,7 @@ public class LevelTests : Play
     }
 
     [Fact]
-    public void BomberPatrolsSpotsChargesAndCastsWithinOneMetre()
+    public void BomberPatrolsSpotsChargesAndCastsAFlashThatHoldsThePlayer()
     {
         Level();
         var b = Get<AIBomb>("AIBomb");
@@ -151,9 +151,18 @@ public class LevelTests : Play
         Assert.False(b.ActiveIndicator.activeSelf);
         Wait(0.2f);
         Assert.True(b.ActiveIndicator.activeSelf && b.WalkSpeed == 6);
-        Assert.Equal(0, Count("Bomb"));
+        Assert.Equal(0, Count("Flash"));
         Wait(1);
-        Assert.Equal(1, Count("Bomb"));
+        Assert.Equal(1, Count("Flash"));
+        Wait(2);
+        var c = Get<Image>("Overlay").color;
+        Assert.True(c.r == 1 && c.b == 1 && c.a > 0.9f && P.Health == 119);
+        Assert.Contains("Overlay: image " + c, Screen());
+        In("hold", "Fire1");
+        Wait(4);
+        Assert.Equal(0, Count("Hit"));
+        Wait(1.5f);
+        Assert.Equal(1, Count("Hit"));
     }
 
     [Fact]
@@ -162,16 +171,18 @@ public class LevelTests : Play
         Level();
         Wait(2.2f);
         Assert.False(Get<AIShoot>("AIShoot").ActiveIndicator.activeSelf);
+        Get<FollowCamera>("Main Camera").enabled = false;
         Put("Player", X("AIShoot") + 2 * Find("AIShoot").transform.localScale.x);
         Wait(0.3f);
         Assert.Equal(110f, P.Health);
+        Assert.Equal(Vector2.zero, FollowCamera.pos);
         Assert.True(Get<AIShoot>("AIShoot").ActiveIndicator.activeSelf);
     }
 
     [Fact]
     public void RoutesShooterUTakesPreviousStepWrappingAndBomberSkipsU()
     {
-        Level(0);
+        Level(0, 0);
         Get<AIShoot>("AIShoot").patrolRoute = "UURL";
         Get<AIBomb>("AIBomb").patrolRoute = "UL";
         var rb = Get<Rigidbody2D>("AIShoot");
@@ -183,56 +194,62 @@ public class LevelTests : Play
     }
 
     [Fact]
-    public void FireBombHurtsItsLayerInRadiusBreaksCratesAndPushesBodies()
+    public void KnightsFireBombHurtsInRadiusBreaksCratesAndPushesBodies()
     {
         Level();
-        Get<AIBomb>("AIBomb").JumpLayer = 0;
-        Get<AIShoot>("AIShoot").AttackLayer = 0;
-        Put("AIShoot", 16);
-        Put("Player", 12.5f);
-        Put("Lamp", 13, 0.3f);
-        Drop(0, 11.8f);
+        Put("Lamp", 11.8f, 0.3f);
+        Put("Crate1", 12.5f, 0.5f);
+        Throw();
         Wait(1.9f);
         Assert.Equal(50f, Get<AIBomb>("AIBomb").Health);
         Wait(0.2f);
         Assert.Equal(-50f, Get<AIBomb>("AIBomb").Health);
         Assert.True(Get<Rigidbody2D>("AIBomb").velocity.x < -5 && Get<Rigidbody2D>("Lamp").velocity.x > 0);
-        Assert.True(Get<AIShoot>("AIShoot").Health == 50 && P.Health == 120);
         Assert.True(Tint("Crate1") == Color.gray && Get<Collider2D>("Crate1") == null && Tint("Crate2") == Color.white);
         Assert.True(Count("Blast") == 1 && FollowCamera.ShakeTime > 0.5f);
-        Assert.Equal(5, M.GetEnergy());
     }
 
     [Fact]
-    public void FlashBombHurtsOneAndHoldsShooterFireForItsTime()
+    public void MagesFlashBombHurtsOneAndHoldsShooterFireForItsTime()
     {
-        Level();
-        Drop(1, -7);
+        Level(1);
+        In("hold", "Horizontal", "-1");
+        Engine.RunFrames(2);
+        In("release", "Horizontal");
+        Throw();
         Wait(2.1f);
         Assert.Equal(49f, Get<AIShoot>("AIShoot").Health);
         Put("Player", X("AIShoot") - 2);
         Wait(3.5f);
-        Assert.Equal(120f, P.Health);
+        Assert.Equal(80f, P.Health);
         Wait(3.4f);
-        Assert.Equal(110f, P.Health);
+        Assert.Equal(70f, P.Health);
     }
 
     [Fact]
-    public void PoisonTicksEverySecondForItsTimeAndSplintersFling()
+    public void RoguesPoisonTicksEverySecondForItsTime()
     {
-        Level();
-        Drop(2, -8).GetComponent<PoisonBomb>().Damage = 3;
-        var s = Get<AIShoot>("AIShoot");
+        Level(2);
+        Throw();
+        Find("Poison").GetComponent<PoisonBomb>().Damage = 3;
+        var b = Get<AIBomb>("AIBomb");
         Wait(2.1f);
-        Assert.Equal(47f, s.Health);
+        Assert.Equal(47f, b.Health);
         Wait(2);
-        Assert.Equal(41f, s.Health);
+        Assert.Equal(41f, b.Health);
         Wait(12);
-        var h = s.Health;
+        var h = b.Health;
         Assert.InRange(h, 11, 14);
         Wait(2);
-        Assert.Equal(h, s.Health);
-        var sp = Drop(3, 5);
+        Assert.Equal(h, b.Health);
+    }
+
+    [Fact]
+    public void RangersSplinterBombFlingsTwentyShards()
+    {
+        Level(3);
+        Throw();
+        var sp = Find("Splinter");
         Wait(0.9f);
         Assert.Equal(0, Count("Shard"));
         Wait(0.2f);

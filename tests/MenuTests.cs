@@ -62,6 +62,7 @@ public class MenuTests : Play
         var source = Get<AudioSource>("AnimationMaster");
         Assert.True(Anim("FighterPanel").GetBool("Enter"));
         Assert.True(Anim("MainPanel").GetBool("Exit"));
+        Assert.Matches("MainPanel: panel hidden\n.*FighterPanel: panel shown\n", Screen());
         Assert.Equal("panel", source.clip.name);
         Assert.True(source.isPlaying);
         Click("AnimationMaster", "OpenPanel", "MapPanel");
@@ -143,6 +144,7 @@ public class MenuTests : Play
         Wait(0.1f);
         Assert.Equal(new[] { true, true, true, false, false }, Bars);
         Assert.EndsWith("Time Left : 45sec", Text("EnergyText"));
+        Assert.Matches("EnergyBar3: image [^\n]*\n  EnergyText", Screen());
         Click("AnimationMaster", "openScene", "Level1");
         Wait(1.2f);
         Assert.Equal("Level1", Engine.SceneName);
@@ -185,6 +187,8 @@ public class MenuTests : Play
         var first = Find("Ripple");
         Assert.InRange(first.transform.localScale.x, 0.1f, 2.9f);
         Assert.InRange(first.GetComponent<Image>().color.a, 0.1f, 0.9f);
+        Assert.Equal(Color.red, first.GetComponent<Ripple>().StartColor);
+        Assert.Contains("Ripple: image RGBA(1.000, 0.000, 0.000, 0.", Screen());
         Assert.Equal(Color.red, ui.StartColor);
         Wait(1);
         Assert.Equal(Color.green, ui.StartColor);
@@ -207,6 +211,7 @@ public class MenuTests : Play
         AutoFade.ShowCustom("c", Color.blue);
         var colours = Enumerable.Range(1, 4).Select(i => Get<Text>("Message" + i).color);
         Assert.Equal(new[] { Color.red, Color.gray, Color.green, Color.blue }, colours);
+        Assert.Contains("Message1: \"e\" RGBA(1.000, 0.000, 0.000, 1.000)\n", Screen());
         for (int i = 5; i <= 7; i++) AutoFade.ShowError("x" + i);
         Assert.Equal(new[] { "x7", "m", "a", "c", "x5", "x6" }, Enumerable.Range(1, 6).Select(i => Text("Message" + i)));
     }

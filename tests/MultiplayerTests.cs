@@ -52,13 +52,14 @@ public class MultiplayerTests : Play
         Click("JoinGameLocal", "LoadList");
         Assert.Equal("No rooms at the moment.", Text("LanStatus"));
         Run("lan", "Bob's Room");
+        Run("lan", "Cy's Room");
         Click("JoinGameLocal", "LoadList");
-        Assert.Equal("Bob's Room", Text("LanRoomName"));
+        Assert.Equal(new[] { "Bob's Room", "Cy's Room" }, All("LanRoomName").Select(g => g.GetComponent<Text>().text));
         Assert.False(Get<Text>("LanStatus").enabled);
         Get<RoomListItomLocal>("LanRoom").JoinHost();
         Assert.Equal("Joining", Text("LanStatus"));
         Wait(0.5f);
-        Assert.Equal("127.0.0.1", NetworkManager.singleton.networkAddress);
+        Assert.Equal("127.0.0.3", NetworkManager.singleton.networkAddress);
         Assert.Contains("0Player Joined The Match ", Messages);
     }
 
@@ -130,9 +131,12 @@ public class MultiplayerTests : Play
         ann.TakeDamage(500, Vector2.zero, "2Cy");
         Wait(0.5f);
         Assert.Equal(new[] { -1, 1, 0 }, new[] { ann.Kills, bob.Kills, cy.Kills });
-        Assert.Equal(2, M.UnlockStatus(1));
+        Assert.Equal(3, M.UnlockStatus(1));
         Assert.Contains("1Bob Commited Suicide ", Messages);
         Assert.Contains("1Bob Killed 0Ann", Messages);
+        cy.TakeDamage(500, Vector2.zero, "0Ann");
+        Wait(0.5f);
+        Assert.Equal(2, M.UnlockStatus(1));
     }
 
     [Fact]
@@ -215,6 +219,12 @@ public class MultiplayerTests : Play
         Assert.Empty(All("Rock"));
         Put(ann, -10); Wait(1);
         Assert.Equal("0Ann", All("Rock").Single().GetComponent<EnvironmentalWeaponNetwork>().Owner);
+        Put(ann, 3); Wait(1);
+        var rock = Object.Instantiate(Get<TriggerEnterSpawnerNetwork>("WeaponSpawner").Obj[0], new Vector3(4.5f, 0.3f, 0), Quaternion.identity);
+        rock.GetComponent<EnvironmentalWeaponNetwork>().Owner = "1Bob";
+        Run("hold", "Fire1"); Wait(0.5f); Run("release", "Fire1");
+        Assert.Equal("0Ann", rock.GetComponent<EnvironmentalWeaponNetwork>().Owner);
+        Assert.True(rock.transform.position.x > 4.6f);
     }
 
     [Fact]
@@ -258,24 +268,28 @@ public class MultiplayerTests : Play
     }
 
     [Fact]
-    public void OnlineRoomIsCreatedListedAndJoinedForEnergy()
+    public void OnlineRoomIsCreatedListedAndJoinedForEnergyUntilFull()
     {
         Boot("UI");
         Click("HostGame", "SetRoomName", "Ann's Room");
-        Click("HostGame", "SetMaxPlayer", "4");
+        Click("HostGame", "SetMaxPlayer", "2");
         Click("HostGame", "CreateRoom");
         Wait(0.5f);
         Assert.Contains("0Player Joined The Match ", Messages);
         Click("InGameNetworkUI", "Disconnect");
         Wait(0.5f);
-        Assert.Equal("Ann's Room (1/4)", Text("OnlineRoomName"));
+        Assert.Equal("Ann's Room (1/2)", Text("OnlineRoomName"));
         Click("OnlineRoom", "JoinRoom");
         Wait(0.5f);
         Assert.Equal(4, M.GetEnergy());
         Assert.Contains("1Player Joined The Match ", Messages);
         Click("InGameNetworkUI", "Disconnect");
         Wait(0.5f);
-        Assert.Equal("Ann's Room (2/4)", Text("OnlineRoomName"));
+        Assert.Equal("Ann's Room (2/2)", Text("OnlineRoomName"));
+        Click("OnlineRoom", "JoinRoom");
+        Wait(0.5f);
+        Assert.Equal("UI", Engine.SceneName);
+        Assert.Equal("Joining...", Text("OnlineStatus"));
     }
 
     [Fact]

@@ -52,6 +52,16 @@ public abstract class Play : IDisposable
     protected static void Wait(float seconds) => Engine.RunSeconds(seconds);
     protected static string[] Messages => Engine.Live(true).Where(g => g.name.StartsWith("Message")).Select(g => g.GetComponent<Text>().text).ToArray();
 
+    /// <summary>What the start's `screen` prints.</summary>
+    protected static string Screen()
+    {
+        var console = Console.Out;
+        var w = new StringWriter();
+        Console.SetOut(w);
+        try { Program.Run(new[] { "screen" }); } finally { Console.SetOut(console); }
+        return w.ToString();
+    }
+
     /// <summary>Calls the handler as the start's `click` does.</summary>
     protected static void Click(string obj, string method, string arg = null) =>
         Program.Run(arg == null ? new[] { "click", obj, method } : new[] { "click", obj, method + " " + arg });

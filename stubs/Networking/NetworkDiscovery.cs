@@ -1,6 +1,8 @@
 // Stand-in for Unity's UNet (UnityEngine.Networking): LAN discovery. Every broadcasting NetworkDiscovery in
 // the process is heard by every listening one, keyed by the sender's address as Unity writes it
-// ("::ffff:" + IPv4); this machine's address is 127.0.0.1.
+// ("::ffff:" + IPv4). The one beside this machine's NetworkManager sends from this machine's address,
+// 127.0.0.1; every other broadcaster stands for another machine on the LAN, with a loopback address of
+// its own (127.0.0.2, 127.0.0.3, ...). Nothing is sent on any network.
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -16,6 +18,7 @@ namespace UnityEngine.Networking
     public class NetworkDiscovery : MonoBehaviour
     {
         static readonly List<NetworkDiscovery> Running = new List<NetworkDiscovery>();
+        static int lastMachine = 1;
 
         public string broadcastData = "HELLO";
         [field: NonSerialized] public bool running { get; private set; }
@@ -24,6 +27,7 @@ namespace UnityEngine.Networking
         /// <summary>Null until listening; filled on StartAsClient and refreshed each frame.</summary>
         [field: NonSerialized] public Dictionary<string, NetworkBroadcastResult> broadcastsReceived { get; private set; }
         [NonSerialized] byte[] sent;
+        [NonSerialized] string address;
 
         public bool Initialize() => true;
 
@@ -33,6 +37,7 @@ namespace UnityEngine.Networking
             if (running) return false;
             running = isServer = true;
             sent = Encoding.Unicode.GetBytes(broadcastData ?? "");
+            address = GetComponent<NetworkManager>() ? Network.player.ipAddress : "127.0.0." + ++lastMachine;
             Running.Add(this);
             return true;
         }
@@ -61,7 +66,7 @@ namespace UnityEngine.Networking
             foreach (var d in Running)
                 if (d.isServer)
                 {
-                    var from = "::ffff:" + Network.player.ipAddress;
+                    var from = "::ffff:" + d.address;
                     broadcastsReceived[from] = new NetworkBroadcastResult { serverAddress = from, broadcastData = d.sent };
                 }
         }
@@ -73,7 +78,11 @@ namespace UnityEngine.Networking
             foreach (var d in Running) if (d.isClient) d.Listen();
         }
 
-        internal static void Clear() => Running.Clear();
+        internal static void Clear()
+        {
+            Running.Clear();
+            lastMachine = 1;
+        }
     }
 }
 

@@ -46,12 +46,12 @@ namespace UnityEngine.Networking.Match
             callback?.Invoke(true, "", Rooms.Where(r => (r.name ?? "").Contains(matchNameFilter ?? ""))
                 .Skip(startPageNumber * resultPageSize).Take(resultPageSize).Select(r => r.Copy()).ToList());
 
-        /// <summary>Takes a place in the room; fails for an unknown id.</summary>
+        /// <summary>Takes a place in the room; fails for an unknown id or a full room.</summary>
         public void JoinMatch(NetworkID netId, string matchPassword, string publicClientAddress, string privateClientAddress,
             int eloScoreTarget, int requestDomain, DataResponseDelegate<MatchInfo> callback)
         {
             var room = Rooms.Find(r => r.networkId == netId);
-            if (room == null) { callback?.Invoke(false, "Match not found", null); return; }
+            if (room == null || room.currentSize >= room.maxSize) { callback?.Invoke(false, room == null ? "Match not found" : "Match full", null); return; }
             room.currentSize++;
             callback?.Invoke(true, "", new MatchInfo { networkId = netId });
         }

@@ -54,7 +54,10 @@ namespace UnityEngine
             }
         }
 
-        public void SetTrigger(string name) => SetTrigger(StringToHash(name));
+        /// <summary>Not Unity's: the name of the last trigger set, for the start's `screen`.</summary>
+        public string LastTrigger { get; private set; }
+
+        public void SetTrigger(string name) { LastTrigger = name; SetTrigger(StringToHash(name)); }
         public void SetTrigger(int id) => values[id] = 1;
         public void SetBool(string name, bool value) => SetBool(StringToHash(name), value);
         public void SetBool(int id, bool value) => values[id] = value ? 1 : 0;
