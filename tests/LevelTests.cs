@@ -12,8 +12,6 @@ public class LevelTests : Play
     static float X(string n) => Find(n).transform.position.x;
     static void Put(string n, float x, float y = 0.8f) => Find(n).transform.position = new Vector3(x, y, 0);
     static Color Tint(string n) => Get<SpriteRenderer>(n).color;
-    static void Throw() { In("hold", "Bomb1"); Engine.RunFrames(2); In("release", "Bomb1"); }
-
     /// <summary>The fighter chosen in the menu, with the kills it needs, then the level as the menu opens it.</summary>
     void Level(int fighter = 0, int frames = 2)
     {

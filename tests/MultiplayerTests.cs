@@ -11,7 +11,6 @@ public class MultiplayerTests : Play
     static CharacterMovementNetwork F(string id) => Engine.Live(true).Select(g => g.GetComponent<CharacterMovementNetwork>()).Last(f => f != null && f.id == id);
     static void Run(params string[] w) => Program.Run(w);
     static void Put(Component c, float x, float y = 0.8f) => c.transform.position = new Vector3(x, y, 0);
-    static void Throw() { Run("hold", "Bomb1"); Wait(0.1f); Run("release", "Bomb1"); }
     static bool AtSpawn(Component c) => new[] { -5f, 0f, 5f }.Contains(c.transform.position.x);
     static GameObject[] All(string name) => Engine.Live().Where(g => g.name == name).ToArray();
 

@@ -52,6 +52,14 @@ public abstract class Play : IDisposable
     protected static void Wait(float seconds) => Engine.RunSeconds(seconds);
     protected static string[] Messages => Engine.Live(true).Where(g => g.name.StartsWith("Message")).Select(g => g.GetComponent<Text>().text).ToArray();
 
+    /// <summary>The player's Bomb1, pressed for a moment as the start's `hold` and `release` do.</summary>
+    protected static void Throw()
+    {
+        Program.Run(new[] { "hold", "Bomb1" });
+        Wait(0.1f);
+        Program.Run(new[] { "release", "Bomb1" });
+    }
+
     /// <summary>What the start's `screen` prints.</summary>
     protected static string Screen()
     {
