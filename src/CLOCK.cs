@@ -30,7 +30,7 @@ public class Clock : MonoBehaviour {
 				UI = FindObjectOfType<InGameNetworkUI> ();
 			}
 
-			if (UI != null) {
+			if (UI != null && UI.Player != null) {
 				if (UI.Player.Health > 0) {
 					PullOff = true;
 				} else {

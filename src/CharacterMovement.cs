@@ -132,7 +132,7 @@ public class CharacterMovement : MonoBehaviour {
 
         if (Died) {return;}
 
-        if (Health < 0f)
+        if (Health <= 0f)
         {
             Instantiate(BloodStrains, transform.position, Quaternion.identity);
             Die();

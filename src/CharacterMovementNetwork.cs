@@ -252,7 +252,7 @@ public class CharacterMovementNetwork : NetworkBehaviour {
 
         if (Died) {return;};
 
-        if (Health < 0f)
+        if (Health <= 0f)
         {
             Instantiate(BloodStrains, transform.position, Quaternion.identity);
             Die();
@@ -350,7 +350,7 @@ public class CharacterMovementNetwork : NetworkBehaviour {
             
             if(!MilliWeapon)
                 FollowCamera.pos = ((FacingRight ? Vector2.right : Vector2.left) * -0.01f * FP);
-            CmdGenerateWave(WavePos.position, FacingRightsync? Quaternion.identity : Quaternion.Euler(0, 180, 0));
+            CmdGenerateWave(WavePos.position, FacingRight? Quaternion.identity : Quaternion.Euler(0, 180, 0));
             AttackWaitCalc = AttackWait;
         }
     }
@@ -429,12 +429,12 @@ public class CharacterMovementNetwork : NetworkBehaviour {
     }
     public void CmdTakeDamage(float Amount, Vector2 Dir, string Killer)
     {
-        if (Health < 0f) {return;}   
+        if (Health <= 0f) {return;}   
         Health = Health - Amount;
 
         RpcAddForce(Dir);
 
-        if(Health < 0f && !Died && Killer != "Suicide")
+        if(Health <= 0f && !Died && Killer != "Suicide")
         {
             if (Killer != id)
             {
@@ -454,7 +454,7 @@ public class CharacterMovementNetwork : NetworkBehaviour {
                 } 
             }
         }
-        else if (Health < 0f && !Died && Killer == "Suicide")
+        else if (Health <= 0f && !Died && Killer == "Suicide")
         {
             RpcShowMsg(id + " Commited Suicide ");
         }

@@ -94,24 +94,37 @@ public class DestructibleNetwork : NetworkBehaviour {
 			return;
 
 
-		// Overwrites the prefab field with the instance, so a second call would clone the spawned
-		// copy.
-		DestructibleAnimation = (GameObject)Instantiate (DestructibleAnimation, transform.position, Quaternion.identity);
-		// Bombs dropped by movable tiles inherit the tile's owner for kill credit.
-		if(rb2d != null){
-			if(DestructibleAnimation.GetComponent<FireBombNetwork>() != null)
-				DestructibleAnimation.GetComponent<FireBombNetwork> ().Owner = Owner;
-			else if(DestructibleAnimation.GetComponent<SplinterBombNetworked>() != null)
-				DestructibleAnimation.GetComponent<SplinterBombNetworked> ().Owner = Owner;
+		// With SpawnAnim only the server makes the copy; the clients receive it when it is spawned.
+		if (!SpawnAnim || isServer) {
+			// Overwrites the prefab field with the instance, so a second call would clone the spawned
+			// copy.
+			DestructibleAnimation = (GameObject)Instantiate (DestructibleAnimation, transform.position, Quaternion.identity);
+			// Bombs dropped by movable tiles inherit the tile's owner for kill credit.
+			if(rb2d != null){
+				if(DestructibleAnimation.GetComponent<FireBombNetwork>() != null)
+					DestructibleAnimation.GetComponent<FireBombNetwork> ().Owner = Owner;
+				else if(DestructibleAnimation.GetComponent<SplinterBombNetworked>() != null)
+					DestructibleAnimation.GetComponent<SplinterBombNetworked> ().Owner = Owner;
+			}
+			if (SpawnAnim) {
+				NetworkServer.Spawn (DestructibleAnimation);
+				Invoke ("DestroyAnimation", AnimationDestructTime);
+			} else
+				Destroy (DestructibleAnimation, AnimationDestructTime);	
 		}
-		if (SpawnAnim)
-			NetworkServer.Spawn (DestructibleAnimation);
-		Destroy (DestructibleAnimation, AnimationDestructTime);	
 
 		var renderers = GetComponentsInChildren<SpriteRenderer> ();
 		for (int i = 0; i < renderers.Length; i++)
 			renderers[i].color = AfterDestruct;
 		
 		Destroy (GetComponent<Collider2D> ());
+	}
+
+	/// <summary>
+	/// Removes the spawned copy from the server and every client.
+	/// </summary>
+	void DestroyAnimation ()
+	{
+		NetworkServer.Destroy (DestructibleAnimation);
 	}
 }

@@ -62,9 +62,13 @@ public class InGameNetworkUI : NetworkBehaviour
 				PlayerElementI [i].transform.SetParent (ParentOfPlayerElement);
 				PlayerElementISize++;
 			}
+			PlayerElementI [i].SetActive (true);
 			// The kills count is turned into text here.
 			PlayerElementI [i].GetComponent<PlayerElement> ().SetElement (Players [i].GetComponent<CharacterMovementNetwork> ().id, Players [i].GetComponent<CharacterMovementNetwork> ().Kills + "");
 		}
+		// Rows left from players who have gone are hidden.
+		for (int i = Players.Length; i < PlayerElementISize; i++)
+			PlayerElementI [i].SetActive (false);
 	}
 
 	public void ShowScores ()
@@ -85,8 +89,12 @@ public class InGameNetworkUI : NetworkBehaviour
 				PlayerElementI [i].transform.SetParent (ParentOfPlayerElement);
 				PlayerElementISize++;
 			}
+			PlayerElementI [i].SetActive (true);
 			PlayerElementI [i].GetComponent<PlayerElement> ().SetElement (Players [i].GetComponent<CharacterMovementNetwork> ().id, Players [i].GetComponent<CharacterMovementNetwork> ().Kills + "");
 		}
+		// Rows left from players who have gone are hidden.
+		for (int i = Players.Length; i < PlayerElementISize; i++)
+			PlayerElementI [i].SetActive (false);
 	}
 
 	public void Disconnect ()

@@ -45,7 +45,9 @@ public class NetworkTimer : NetworkBehaviour {
 
 	[ClientRpc]
 	void RpcSetTime(int Tim){
-		// For example, 125 is shown as "02:05".
+		// For example, 125 is shown as "02:05"; past zero the clock stays at "00:00".
+		if (Tim < 0)
+			Tim = 0;
 		T.text = (Tim / 60).ToString ("00") + ":" + (Tim % 60).ToString ("00");
 	}
 

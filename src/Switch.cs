@@ -83,12 +83,12 @@ public class Switch : MonoBehaviour
             if (i <= ((count / (PerUnitCount-1)) * 8))
             {
                 colorKey[i].color = Color.grey;
-                colorKey[i].time = ((float)count / (float)(PerUnitCount));
+                colorKey[i].time = i / 7f;
             }
             else
             {
                 colorKey[i].color = Color.red;
-                colorKey[i].time = ( i * Intervals ) + (CurInterval / PerUnitCount);
+                colorKey[i].time = i / 7f;
             }
         }
         // Populate the alpha  keys at relative time 0 and 1  (0 and 100%)

@@ -38,7 +38,8 @@ public class SwitchNetwork : MonoBehaviour {
 	void Update () {
 		
 		for (int i = 0; i < ActionObj.Length; i++) {
-			Line.SetPosition(i+1, ActionObj [i].transform.position);
+			if (ActionObj [i] != null)
+				Line.SetPosition(i+1, ActionObj [i].transform.position);
 		}
 		if (enab) 
 		{
@@ -72,10 +73,10 @@ public class SwitchNetwork : MonoBehaviour {
 			// are grey.
 			if (i <=  ((count / (PerUnitCount - 1)) * 8)) {
 				colors [i].color = Color.grey;
-				colors [i].time = count/PerUnitCount;
+				colors [i].time = i / 7f;
 			} else {
 				colors [i].color = Color.red;
-				colors [i].time = i * Intervals + (CurInterval / PerUnitCount);
+				colors [i].time = i / 7f;
 			}
 		}
 

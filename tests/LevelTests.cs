@@ -78,7 +78,7 @@ public class LevelTests : Play
     {
         Level();
         var p = P;
-        p.TakeDamage(200, Vector2.zero);
+        p.TakeDamage(120, Vector2.zero);
         Assert.Equal(0.1f, Time.timeScale);
         Wait(0.5f);
         Assert.Equal(1, Count("Blood"));

@@ -133,8 +133,9 @@ public class MultiplayerTests : Play
         Assert.Equal(3, M.UnlockStatus(1));
         Assert.Contains("1Bob Commited Suicide ", Messages);
         Assert.Contains("1Bob Killed 0Ann", Messages);
-        cy.TakeDamage(500, Vector2.zero, "0Ann");
+        cy.TakeDamage(120, Vector2.zero, "0Ann");
         Wait(0.5f);
+        Assert.Contains("0Ann Killed 2Cy", Messages);
         Assert.Equal(2, M.UnlockStatus(1));
     }
 
@@ -261,6 +262,10 @@ public class MultiplayerTests : Play
         Assert.Equal("1Bob 0 0Ann 1", string.Join(" ", Engine.Live().Where(g => g.name.StartsWith("Row")).Select(g => g.GetComponent<Text>().text)));
         Run("key", "Escape");
         Assert.False(Find("Scoreboard").activeSelf);
+        Object.Destroy(F("1Bob").gameObject);
+        Wait(0.1f);
+        Run("key", "Escape");
+        Assert.Equal("0Ann 1", string.Join(" ", Engine.Live().Where(g => g.name.StartsWith("Row")).Select(g => g.GetComponent<Text>().text)));
         Click("InGameNetworkUI", "Disconnect");
         Wait(0.5f);
         Assert.Equal("UI", Engine.SceneName);

@@ -100,6 +100,9 @@ namespace UnityEngine.Networking
         /// <summary>The object is already in the one shared world: nothing to do.</summary>
         public static void Spawn(GameObject obj) { }
 
+        /// <summary>The one shared world holds the only copy: destroying it removes it everywhere.</summary>
+        public static void Destroy(GameObject obj) => Object.Destroy(obj);
+
         public static bool AddPlayerForConnection(NetworkConnection conn, GameObject player, short playerControllerId)
         {
             conn.players.Add(player);
