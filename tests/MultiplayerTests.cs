@@ -13,6 +13,7 @@ public class MultiplayerTests : Play
     static void Put(Component c, float x, float y = 0.8f) => c.transform.position = new Vector3(x, y, 0);
     static bool AtSpawn(Component c) => new[] { -5f, 0f, 5f }.Contains(c.transform.position.x);
     static GameObject[] All(string name) => Engine.Live().Where(g => g.name == name).ToArray();
+    static string Rows() => string.Join(" ", Engine.Live().Where(g => g.name.StartsWith("Row")).Select(g => g.GetComponent<Text>().text));
 
     void Host(int fighter = 0, params string[] remotes)
     {
@@ -259,13 +260,13 @@ public class MultiplayerTests : Play
         Assert.InRange(Get<Slider>("HealthBar").value, 85, 91);
         Run("key", "Escape");
         Assert.True(Find("Scoreboard").activeSelf);
-        Assert.Equal("1Bob 0 0Ann 1", string.Join(" ", Engine.Live().Where(g => g.name.StartsWith("Row")).Select(g => g.GetComponent<Text>().text)));
+        Assert.Equal("1Bob 0 0Ann 1", Rows());
         Run("key", "Escape");
         Assert.False(Find("Scoreboard").activeSelf);
         Object.Destroy(F("1Bob").gameObject);
         Wait(0.1f);
         Run("key", "Escape");
-        Assert.Equal("0Ann 1", string.Join(" ", Engine.Live().Where(g => g.name.StartsWith("Row")).Select(g => g.GetComponent<Text>().text)));
+        Assert.Equal("0Ann 1", Rows());
         Click("InGameNetworkUI", "Disconnect");
         Wait(0.5f);
         Assert.Equal("UI", Engine.SceneName);
