@@ -213,7 +213,7 @@ public class CharacterMovement : MonoBehaviour {
         player.velocity = V;
     }
 
-    void TS()
+    void RestoreTimeScale()
     {
         Time.timeScale = 1;
     }
@@ -227,7 +227,7 @@ public class CharacterMovement : MonoBehaviour {
         if (gameObject.tag == "Player" && Amount >= Health && !Died)
         {
             Time.timeScale = 0.1f;
-            Invoke("TS", 0.1f);
+            Invoke("RestoreTimeScale", 0.1f);
         }
         Char.material.SetFloat("_FlashAmount", 1f);
         Invoke("RevertColor", DamageTintTime);

@@ -179,7 +179,7 @@ public class CharacterMovementNetwork : NetworkBehaviour {
                 Source.clip = AttackSound.Clips[UnityEngine.Random.Range(0, AttackSound.Clips.Length)]; Source.Play();
             }
 
-            CmdsetAnim(HorizontalInput, FacingRight, AttackInput && AttackWaitCalc < 0, SpellCastInput && SpellWaitCalc < 0, JumpInputTempSync);
+            CmdSetAnim(HorizontalInput, FacingRight, AttackInput && AttackWaitCalc < 0, SpellCastInput && SpellWaitCalc < 0, JumpInputTempSync);
             if(JumpInputTempSync)
             {
                 JumpInputTempSync = false;
@@ -226,24 +226,24 @@ public class CharacterMovementNetwork : NetworkBehaviour {
      
     }
 
-    void TookDamage(float Dump)
+    void TookDamage(float NewHealth)
     {
         Source.clip = DieSound.Clips[UnityEngine.Random.Range(0, DieSound.Clips.Length)];
         Source.Play();
         Char.material.SetFloat("_FlashAmount", 1f);
         Invoke("RevertColor", DamageTintTime);
         WalkSoundWaitCalc = WalkSound.RepeatTime;
-        Health = Dump;
+        Health = NewHealth;
     }
 
     [Command]
-    void CmdsetAnim(float a, bool b, bool c, bool d, bool e)
+    void CmdSetAnim(float Horizontal, bool Facing, bool Attacking, bool Casting, bool Jumping)
     {
-        HorizontalInputsync = a;
-        FacingRightsync = b;
-        AttackInputsync = c;
-        SpellCastInputsync = d;
-        JumpInputSync = e;
+        HorizontalInputsync = Horizontal;
+        FacingRightsync = Facing;
+        AttackInputsync = Attacking;
+        SpellCastInputsync = Casting;
+        JumpInputSync = Jumping;
     }
 
     void FixedUpdate ()
@@ -392,7 +392,7 @@ public class CharacterMovementNetwork : NetworkBehaviour {
         V.x = Mathf.Lerp(V.x, HorizontalInput * WalkSpeed, Inertia);
         player.velocity = V;
     }
-    void TS()
+    void RestoreTimeScale()
     {
         Time.timeScale = 1;
     }
@@ -408,7 +408,7 @@ public class CharacterMovementNetwork : NetworkBehaviour {
                 if(!Died)
                 {
                     Time.timeScale = 0.1f;
-                    Invoke("TS", 0.1f);
+                    Invoke("RestoreTimeScale", 0.1f);
                 }
             }
         }
@@ -416,7 +416,7 @@ public class CharacterMovementNetwork : NetworkBehaviour {
         Invoke("RevertColor", DamageTintTime);
 
         if (isServer)
-            CmdTakeDamage(Amount, Dir, Killer);
+            ServerTakeDamage(Amount, Dir, Killer);
     }
     [ClientRpc]
     void RpcAddForce(Vector2 Dir)
@@ -427,7 +427,7 @@ public class CharacterMovementNetwork : NetworkBehaviour {
             player.AddForce(Dir);
         }
     }
-    public void CmdTakeDamage(float Amount, Vector2 Dir, string Killer)
+    public void ServerTakeDamage(float Amount, Vector2 Dir, string Killer)
     {
         if (Health <= 0f) {return;}   
         Health = Health - Amount;

@@ -65,14 +65,13 @@ public class DestructibleNetwork : NetworkBehaviour {
 		}
 		// Square speed above 30 deals 101 damage, enough for the default Health of 39; anything
 		// slower deals none.
-		RpcSelfDestruct((rb2d.velocity.sqrMagnitude > 30)? 101: 0);
+		SelfDestruct((rb2d.velocity.sqrMagnitude > 30)? 101: 0);
 	}
 
 	/// <summary>
-	/// Despite its name this is a plain method that acts only on the server, which then broadcasts
-	/// RpcDestroyTile.
+	/// Acts only on the server, which then broadcasts RpcDestroyTile.
 	/// </summary>
-	public void RpcSelfDestruct(float Amount)
+	public void SelfDestruct(float Amount)
 	{
 		if (!isServer)
 			return;

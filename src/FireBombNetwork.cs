@@ -51,7 +51,7 @@ public class FireBombNetwork : NetworkBehaviour {
 			} else if (G != null) {
 				// Players get hit first, then destructibles, and plain rigidbodies are only
 				// pushed, so each collider takes one effect.
-				G.RpcSelfDestruct (Damage);
+				G.SelfDestruct (Damage);
 			}  else if (RR) {
 				RR.AddForce((V - (Vector2)transform.position) * Damage * 5f);
 			}

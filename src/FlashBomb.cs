@@ -36,8 +36,7 @@ public class FlashBomb : MonoBehaviour {
 	/// Initialize this instance.
 	/// </summary>
 	void Start(){
-		// The method named Poison is the flash explosion and runs once.
-		Invoke ("Poison",ExplodeTime);
+		Invoke ("Explode",ExplodeTime);
 
 	}
 	
@@ -48,7 +47,7 @@ public class FlashBomb : MonoBehaviour {
 
 	}
 
-	void Poison(){
+	void Explode(){
 		// StunAnim is set to null after spawning, so repeat calls skip the visuals.
 		if (StunAnim != null) {
 			

@@ -12,8 +12,7 @@ public class FlashBombNetwork : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 
-		// The explosion method here is named Poison, so this string has to match that name.
-		Invoke("Poison" , ExplodeTime);
+		Invoke("Explode" , ExplodeTime);
 
 	}
 
@@ -22,7 +21,7 @@ public class FlashBombNetwork : MonoBehaviour {
 
 	}
 
-	void Poison () {
+	void Explode () {
 
 		// StunAnim set to null keeps the teardown to a single run.
 		if (StunAnim != null) {

@@ -32,11 +32,11 @@ public class HostGame : MonoBehaviour
 			roomName = _name;
 	}
 
-	public void SetMaxPlayer (string _name)
+	public void SetMaxPlayer (string _size)
 	{
 		// uint.Parse throws on text that is not a non-negative number.
-		if (_name != string.Empty)
-			roomSize = uint.Parse (_name);
+		if (_size != string.Empty)
+			roomSize = uint.Parse (_size);
 	}
 
 	public void CreateRoom ()
@@ -48,11 +48,10 @@ public class HostGame : MonoBehaviour
 
 	public void Pause(){
 		B.interactable = false;
-		// Re-enables the button after 5 seconds. Invoke finds "Int" by name, so renaming it would
-		// break this.
-		Invoke ("Int", 5);
+		// Re-enables the button after 5 seconds. Invoke finds EnableButton by name.
+		Invoke ("EnableButton", 5);
 	}
-	void Int(){
+	void EnableButton(){
 		B.interactable = true;
 	}
 

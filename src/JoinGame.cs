@@ -69,10 +69,10 @@ public class JoinGame : MonoBehaviour {
 	{
 		B.interactable = false;
 		// Disables the button for five seconds to avoid repeated presses.
-		Invoke ("Int", 5.0f);
+		Invoke ("EnableButton", 5.0f);
 	}
 
-	void Int()
+	void EnableButton()
 	{
 		B.interactable = true;
 	}

@@ -90,10 +90,10 @@ public class JoinGameLocal : MonoBehaviour {
 	{
 		B.interactable = false;
 		// Disables the button for five seconds to avoid repeated presses.
-		Invoke ("Int", 5.0f);
+		Invoke ("EnableButton", 5.0f);
 	}
 
-	void Int()
+	void EnableButton()
 	{
 		B.interactable = true;
 	}

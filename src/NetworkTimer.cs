@@ -4,7 +4,7 @@ using UnityEngine.Networking;
 
 public class NetworkTimer : NetworkBehaviour {
 
-	int Time ;
+	int TimeLeft ;
 	public Text T;
 	InGameNetworkUI LeaderBoard;
 	bool Shown = false;
@@ -16,7 +16,7 @@ public class NetworkTimer : NetworkBehaviour {
 
 	void Start(){
 		LeaderBoard = FindObjectOfType<InGameNetworkUI> ();
-		Time = (int)FindObjectOfType<CustomNetworkManager>().GameTime;
+		TimeLeft = (int)FindObjectOfType<CustomNetworkManager>().GameTime;
 		GetComponent<RectTransform>().localPosition = new Vector3 (0, 0, 0);
 		// Only the server counts down. Clients receive the time through RPCs, so everyone sees the
 		// same clock.
@@ -26,14 +26,14 @@ public class NetworkTimer : NetworkBehaviour {
 
 	void TimerCount(){
 		// The count goes past zero. The scoreboard opens at -1 and the host stops at -5.
-		Time--;
-		RpcSetTime (Time);
-		if (Time < 10)
+		TimeLeft--;
+		RpcSetTime (TimeLeft);
+		if (TimeLeft < 10)
 			RpcSetIndicator ();
-		if (Time < 0) {
+		if (TimeLeft < 0) {
 			RpcShowLeaderboard ();
 		}
-		if (Time <= -5) {
+		if (TimeLeft <= -5) {
 			LeaderBoard.Disconnect ();
 		}
 	}
@@ -44,11 +44,11 @@ public class NetworkTimer : NetworkBehaviour {
 	}
 
 	[ClientRpc]
-	void RpcSetTime(int Tim){
+	void RpcSetTime(int Seconds){
 		// For example, 125 is shown as "02:05"; past zero the clock stays at "00:00".
-		if (Tim < 0)
-			Tim = 0;
-		T.text = (Tim / 60).ToString ("00") + ":" + (Tim % 60).ToString ("00");
+		if (Seconds < 0)
+			Seconds = 0;
+		T.text = (Seconds / 60).ToString ("00") + ":" + (Seconds % 60).ToString ("00");
 	}
 
 	[ClientRpc]

@@ -29,11 +29,11 @@ public class SplinterBombNetworked : NetworkBehaviour {
 	}
 
 	[Command]
-	private void CmdSetOwner (string Ownerr) {
+	private void CmdSetOwner (string NewOwner) {
 		// This only looks under the first child, so the splinter weapons must sit there.
 		EnvironmentalWeaponNetwork[] EW = transform.GetChild(0).GetComponentsInChildren<EnvironmentalWeaponNetwork> ();
 		for (int i = 0; i < EW.Length; i++) {
-			EW [i].Owner = Ownerr;
+			EW [i].Owner = NewOwner;
 			Debug.Log (EW);
 		}
 	}

@@ -56,7 +56,7 @@ public class SwitchNetwork : MonoBehaviour {
 				ShowTimer();
 				// Targets already destroyed are skipped but still advance the count.
 				if(ActionObj[count] != null)
-					ActionObj[count++].RpcSelfDestruct(10000f);
+					ActionObj[count++].SelfDestruct(10000f);
 				else
 					count ++;
 				CurInterval = 0;

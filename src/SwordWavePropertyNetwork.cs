@@ -61,7 +61,7 @@ public class SwordWavePropertyNetwork : NetworkBehaviour {
 		else if (Dest != null)
 		{
 			Dest.Owner = Owner;
-			Dest.RpcSelfDestruct(Damage);
+			Dest.SelfDestruct(Damage);
 		}
 		else if (Rig)
 		{
