@@ -101,7 +101,7 @@ public class AIBomb : CharacterMovement {
 			// Box spans DetectionBreadthUp above to DetectionBreadthDown below, reaching
 			// DitectionArea ahead in the facing direction.
 			SpellCastInput =  Physics2D.OverlapArea (this.transform.position + Vector3.up * DetectionBreadthUp,
-                                                     this.transform.position + (Vector3)this.transform.right.normalized * (FacingRight ?
+                                                     this.transform.position + this.transform.right.normalized * (FacingRight ?
                                                      DitectionArea : -DitectionArea) + Vector3.down * DetectionBreadthDown, JumpLayer);
 
             OverlapCheackTimer = OverlapCheack;

@@ -73,7 +73,7 @@ public class AIShoot : CharacterMovement {
         }
         // AttackInput is true only on frames where a check runs.
         if (AttackWaitCalc < 0f && OverlapCheackTimer < 0f) {
-            AttackInput = (bool)Physics2D.OverlapArea(transform.position + Vector3.up * DetectionBreadthUp, transform.position + transform.right.normalized * (FacingRight ? DitectionArea : -DitectionArea) + Vector3.down * DetectionBreadthDown, AttackLayer);
+            AttackInput = Physics2D.OverlapArea(transform.position + Vector3.up * DetectionBreadthUp, transform.position + transform.right.normalized * (FacingRight ? DitectionArea : -DitectionArea) + Vector3.down * DetectionBreadthDown, AttackLayer);
             OverlapCheackTimer = OverlapCheack;
         }
         else {

@@ -50,7 +50,7 @@ public class AutoFade : MonoBehaviour {
 
 	void Start () {
 
-		alpha = 255;
+		alpha = MaxAlpha;
 		// Opening fade-out from alpha 255 lasts half a second.
 		FInVel = 2 * MaxAlpha;
 
@@ -89,7 +89,7 @@ public class AutoFade : MonoBehaviour {
             // pairing of names to times.
             if (FadeIn)
             {
-				if (alpha < 255  && FadeIn)
+				if (alpha < MaxAlpha  && FadeIn)
                 {
                     alpha += FOutVel * Time.deltaTime;
                 }
@@ -122,7 +122,7 @@ public class AutoFade : MonoBehaviour {
 
             Color c = Overlay.color;
 			// alpha is on a 0-255 scale and may overshoot before clamping through Color.
-			c.a = alpha / 255;
+			c.a = alpha / MaxAlpha;
             Overlay.color = c;
         }
 	}

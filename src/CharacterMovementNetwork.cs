@@ -282,11 +282,11 @@ public class CharacterMovementNetwork : NetworkBehaviour {
         var NewSpell = Instantiate(Bomb, Wpos, Quaternion.identity);
         NewSpell.GetComponent<Rigidbody2D>().AddForce((transform.up + transform.right * (Face ? 1 : -1) )* 10, ForceMode2D.Impulse);
         var PB = NewSpell.GetComponent<PoisonBombNetwork>();
-        if (PB != null) {NewSpell.GetComponent<PoisonBombNetwork>().Owner = id;}
+        if (PB != null) {PB.Owner = id;}
         var FB = NewSpell.GetComponent<FireBombNetwork>();
-        if (FB != null) {NewSpell.GetComponent<FireBombNetwork>().Owner = id;}
+        if (FB != null) {FB.Owner = id;}
         var SB = NewSpell.GetComponent<SplinterBombNetworked>();
-        if (SB != null) {NewSpell.GetComponent<SplinterBombNetworked>().Owner = id;}
+        if (SB != null) {SB.Owner = id;}
         var FL = NewSpell.GetComponent<FlashBombNetwork>();
         if (FL != null) {FL.Owner = id;}
 

@@ -83,7 +83,7 @@ public class CustomNetworkManager : NetworkManager {
 		// An out-of-range fighter index adds no player for this connection.
 		if (Msg.chosen < 0 || Msg.chosen >= P.Length)
 			return;
-		GameObject player = (GameObject)GameObject.Instantiate(
+		GameObject player = GameObject.Instantiate(
 			P[Msg.chosen],
 			SpawnerNetwork.SpawnPoint[Random.Range(0,SpawnerNetwork.SpawnPoint.Length)].position,
 			Quaternion.identity
@@ -108,6 +108,6 @@ public class CustomNetworkManager : NetworkManager {
 		NetworkMessage Msg = new NetworkMessage();
 		Msg.chosen = Master.Data.master.CurrentPlayer;
 		Msg.PlayerName = Master.Data.master.PlayerName;
-		ClientScene.AddPlayer(conn,(short)0,Msg);
+		ClientScene.AddPlayer(conn,0,Msg);
 	}
 }

@@ -97,7 +97,7 @@ public class DestructibleNetwork : NetworkBehaviour {
 		if (!SpawnAnim || isServer) {
 			// Overwrites the prefab field with the instance, so a second call would clone the spawned
 			// copy.
-			DestructibleAnimation = (GameObject)Instantiate (DestructibleAnimation, transform.position, Quaternion.identity);
+			DestructibleAnimation = Instantiate (DestructibleAnimation, transform.position, Quaternion.identity);
 			// Bombs dropped by movable tiles inherit the tile's owner for kill credit.
 			if(rb2d != null){
 				if(DestructibleAnimation.GetComponent<FireBombNetwork>() != null)

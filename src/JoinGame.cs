@@ -43,7 +43,7 @@ public class JoinGame : MonoBehaviour {
 			status.text = "No rooms at the moment.";
 		}
 		foreach (MatchInfoSnapshot match in matchList) {
-			GameObject obj = (GameObject)Instantiate (roomListItemPrefab);
+			GameObject obj = Instantiate (roomListItemPrefab);
 			obj.transform.SetParent (roomListParent);
 			obj.GetComponent<RoomListItem> ().Setup (match, JoinRoom);
 		}

@@ -57,7 +57,7 @@ public class JoinGameLocal : MonoBehaviour {
 				// address.
 				string[] brkKey = key.Split(':');
 				Debug.Log(brkKey[3]);
-				GameObject obj = (GameObject)Instantiate (roomListItemPrefab);
+				GameObject obj = Instantiate (roomListItemPrefab);
 				obj.transform.SetParent (roomListParent);
 				var data = obj.GetComponentInChildren<Text>();
 				// Broadcast bytes are read as UTF-16 chars, two bytes each.

@@ -10,14 +10,13 @@ public class SpawnerNetwork : MonoBehaviour {
 
 	void Start()
 	{
-		string f1 = "PlayerSelectionMultiplayer";
 		Dictionary<string,object>dict = new Dictionary<string,object>();
 		
 		// Sends the chosen fighter and level once per arena load.
 		dict.Add("PlayerName",  Master.Data.master.PlayerName);
 		dict.Add("LevelName", SceneManager.GetActiveScene().name);
 		dict.Add("PlayerSelect",  Master.Data.master.GetPlayer().name);		
-		Analytics.CustomEvent(f1, dict);
+		Analytics.CustomEvent("PlayerSelectionMultiplayer", dict);
 		
 
 		// GetComponentsInChildren includes this object's own transform, so it is one of the spawn

@@ -25,7 +25,7 @@ public class TriggerEnterSpawner : MonoBehaviour {
 				} else {
 					// The int overload of Random.Range excludes the maximum, so every index in Obj
 					// can be picked.
-					Instantiate (Obj [(int) Random.Range (0, Obj.Length)], GetComponentInChildren<Transform> ().position, GetComponentInChildren<Transform> ().localRotation);
+					Instantiate (Obj [Random.Range (0, Obj.Length)], GetComponentInChildren<Transform> ().position, GetComponentInChildren<Transform> ().localRotation);
 				}
 
 				FirstInstance = RepeatInstance;

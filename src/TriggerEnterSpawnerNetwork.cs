@@ -23,7 +23,7 @@ public class TriggerEnterSpawnerNetwork : NetworkBehaviour {
 			{
 				for(int i = 0; i < Obj.Length; i++)
 				{
-					var go = (GameObject) GameObject.Instantiate(Obj[i],
+					var go = GameObject.Instantiate(Obj[i],
 					                                             GetComponentInChildren<Transform>().position,
 					                                             GetComponentInChildren<Transform>().localRotation
 																  );
@@ -32,7 +32,7 @@ public class TriggerEnterSpawnerNetwork : NetworkBehaviour {
 			}
 			else
 			{
-				var go = (GameObject) GameObject.Instantiate(Obj[Random.Range(0, Obj.Length)],
+				var go = GameObject.Instantiate(Obj[Random.Range(0, Obj.Length)],
 				                                             GetComponentInChildren<Transform>().position,
 				                                             GetComponentInChildren<Transform>().localRotation
 				                                             );
