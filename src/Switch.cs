@@ -78,17 +78,16 @@ public class Switch : MonoBehaviour
         GradientColorKey[] colorKey = new GradientColorKey[8];
         for (int i=0;i<8;i++)
         {
+            colorKey[i].time = i / 7f;
             // Example: with 5 objects and count 2, 2 / 4 * 8 = 4, so keys 0 to 4 are grey and keys
             // 5 to 7 are red.
             if (i <= ((count / (PerUnitCount-1)) * 8))
             {
                 colorKey[i].color = Color.grey;
-                colorKey[i].time = i / 7f;
             }
             else
             {
                 colorKey[i].color = Color.red;
-                colorKey[i].time = i / 7f;
             }
         }
         // Populate the alpha  keys at relative time 0 and 1  (0 and 100%)

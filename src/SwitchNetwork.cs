@@ -69,14 +69,13 @@ public class SwitchNetwork : MonoBehaviour {
 		Gradient ChargeDuration = new Gradient ();
 		GradientColorKey[] colors = new GradientColorKey[8];
 		for (int i = 0; i < 8; i++) {
+			colors [i].time = i / 7f;
 			// Keys up to the handled fraction turn grey. With 4 targets and count 2, keys 0 to 5
 			// are grey.
 			if (i <=  ((count / (PerUnitCount - 1)) * 8)) {
 				colors [i].color = Color.grey;
-				colors [i].time = i / 7f;
 			} else {
 				colors [i].color = Color.red;
-				colors [i].time = i / 7f;
 			}
 		}
 
